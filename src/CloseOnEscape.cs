@@ -1,3 +1,4 @@
+using SwissArmyKnife;
 using UnityEngine;
 
 public class CloseOnEscape : MonoBehaviour 

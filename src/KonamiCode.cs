@@ -37,8 +37,6 @@ public class KonamiCode : MonoBehaviour
 
     void Unlock(char incomingKey)
     {
-        // A wrong key resets progress without rechecking it as the start of the code, so
-        // "ddifficile" does not unlock.
         if (incomingKey == code[_currentPos])
         {
             _currentPos++;
@@ -51,7 +49,8 @@ public class KonamiCode : MonoBehaviour
         }
         else
         {
-            _currentPos = 0;
+            // A wrong key starts again, after the first letter when it is that letter.
+            _currentPos = incomingKey == code[0] ? 1 : 0;
         }
     }
 }

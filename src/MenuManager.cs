@@ -67,14 +67,13 @@ public class MenuManager : Singleton<MenuManager>
     }
 
     /// <summary>
-    /// Switches instantly with no animation. DiscoverInventions and DiscoverCraft leave the
-    /// presentation deck hidden here.
+    /// Switches instantly with no animation.
     /// </summary>
     public void SetMenu(MenuState state)
     {
         _playOrDiscover.InstantSet(state == MenuState.PlayOrDiscover);
         _discover.InstantSet(state == MenuState.Discover);
-        _presentationDeck.InstantSet(state == MenuState.DiscoverCharacters);
+        _presentationDeck.InstantSet(state == MenuState.DiscoverInventions || state == MenuState.DiscoverCraft || state == MenuState.DiscoverCharacters);
         _chooseCardNumber.InstantSet(state == MenuState.ChooseCardNumber);
         _chooseTheme.InstantSet(state == MenuState.ChooseTheme);
         _chooseSecondaryTheme.InstantSet(state == MenuState.ChooseSecondaryTheme);

@@ -32,11 +32,9 @@ public class PeriodCard : Card
     #endregion Internal Methods
 
     #region Listeners
-    /// <summary>
-    /// Left empty; period cards open no popup.
-    /// </summary>
     public void OnHelp ()
     {
+        Period.DisplayPopup();
     }
     #endregion Listeners
 

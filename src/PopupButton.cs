@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds a popup reference; OnClick does nothing.
+/// Opens its popup when clicked.
 /// </summary>
 public class PopupButton : MonoBehaviour
 {
@@ -9,5 +9,6 @@ public class PopupButton : MonoBehaviour
 
     public void OnClick()
     {
+        popup.SetActive(true);
     }
 }

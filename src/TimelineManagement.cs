@@ -1,3 +1,4 @@
+using SwissArmyKnife;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -337,7 +338,7 @@ public class TimelineManager : Singleton<TimelineManager>
 	public Sprite inventionSprite;
 
 	[SerializeField] int _secondTimelineIndex = 1;
-	[SerializeField] int _thirdTimelineIndex = 1;
+	[SerializeField] int _thirdTimelineIndex = 2;
 	[SerializeField] int _secondDeckIndex = 1;
 	[SerializeField] int _thirdDeckIndex = 2;
 

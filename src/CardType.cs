@@ -1,0 +1,10 @@
+/// <summary>
+/// The four kinds of card; a theme is one of them.
+/// </summary>
+public enum CardType
+{
+    character,
+    craft,
+    invention,
+    period
+}
