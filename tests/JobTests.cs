@@ -88,6 +88,7 @@ public class JobTests : GameTest
         Do("click Start", "click Discover", "click Characters", "click eiffel/Help");
         Assert.Equal("Gustave Eiffel (Alexandre Gustave Bönickhausen dit Eiffel)", Text("CharacterPopup(Clone)/Title"));
         Assert.Contains("Ingénieur\net industriel - Française", Text("CharacterPopup(Clone)/Content/summary"));
+        Assert.StartsWith("<size=20>Le constructeur", Text("CharacterPopup(Clone)/Content/biography"));
         Assert.Equal("Le laboratoire\nd'Auteuil", Text("CharacterPopup(Clone)/Content/ExtraImage(Clone)/Legend"));
         Do("key escape");
         Assert.Null(Obj("CharacterPopup(Clone)"));
