@@ -45,7 +45,7 @@ public static class Program
         string output = "";
         string argument = words.Length > 1 ? words[1] : null;
         GameObject target = argument == null ? null : Find(argument);
-        if (words[0] != "show" && words[0] != "type" && words[0] != "key" && words[0] != "wait" && target == null)
+        if (target == null && (words[0] == "click" || words[0] == "enter" || words[0] == "exit" || words[0] == "drag" || (words[0] == "show" && argument != null)))
         {
             return "No active object named " + argument + "\n";
         }

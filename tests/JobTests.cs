@@ -66,8 +66,11 @@ public class JobTests : GameTest
 
         Do("click Back", "click Back", "click Back");
         Assert.Equal(MenuState.PlayOrDiscover, MenuManager.Instance.State);
+        CardShop shop = CardShop.Instance;
         Do("click Back");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Do("click Start");
+        Assert.Same(shop, CardShop.Instance);
     }
 
     [Fact]

@@ -91,14 +91,19 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             keys = new HashSet<KeyCode>(pressed);
+            // Coroutines that waited for this frame; those that yield during it wait for the next.
+            var due = _nextFrame;
+            _nextFrame = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
             StartPending();
             foreach (MonoBehaviour behaviour in Behaviours().ToList())
                 if (behaviour.started && behaviour.isActiveAndEnabled)
                     Send(behaviour, "Update");
-            Resume(ref _nextFrame);
+            Resume(due);
             foreach (HorizontalOrVerticalLayoutGroup group in Behaviours().OfType<HorizontalOrVerticalLayoutGroup>().Where(g => g.enabled))
                 group.Layout(group is VerticalLayoutGroup ? new Vector3(0, -1, 0) : new Vector3(1, 0, 0));
-            Resume(ref _endOfFrame);
+            var ending = _endOfFrame;
+            _endOfFrame = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
+            Resume(ending);
             foreach (Object obj in _destroyQueue.ToList())
                 MarkDestroyed(obj);
             _destroyQueue.Clear();
@@ -186,10 +191,8 @@ namespace UnityEngine
             (routine.Current is WaitForEndOfFrame ? _endOfFrame : _nextFrame).Add(entry);
         }
 
-        private static void Resume(ref List<KeyValuePair<MonoBehaviour, IEnumerator>> list)
+        private static void Resume(List<KeyValuePair<MonoBehaviour, IEnumerator>> due)
         {
-            var due = list;
-            list = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
             foreach (var entry in due)
                 Step(entry.Key, entry.Value);
         }
