@@ -32,7 +32,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
@@ -136,7 +135,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex;
-        public string name;
     }
 
     /// <summary>Loads the scenes that the host registered, at the end of the frame.</summary>
@@ -144,6 +142,6 @@ namespace UnityEngine.SceneManagement
     {
         public static void LoadScene(int sceneBuildIndex) { Host.pendingScene = sceneBuildIndex; }
         public static void LoadScene(string sceneName) { Host.pendingScene = Host.scenes.FindIndex(s => s.Key == sceneName); }
-        public static Scene GetActiveScene() { return new Scene { buildIndex = Host.activeScene, name = Host.scenes[Host.activeScene].Key }; }
+        public static Scene GetActiveScene() { return new Scene { buildIndex = Host.activeScene }; }
     }
 }
