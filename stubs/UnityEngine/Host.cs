@@ -53,7 +53,7 @@ namespace UnityEngine
             _loading = true;
             scenes[buildIndex].Value();
             _loading = false;
-            foreach (GameObject go in LiveRoots().ToList())
+            foreach (GameObject go in LiveRoots())
                 Awaken(go);
             StartPending();
         }
@@ -95,7 +95,7 @@ namespace UnityEngine
             var due = _nextFrame;
             _nextFrame = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
             StartPending();
-            foreach (MonoBehaviour behaviour in Behaviours().ToList())
+            foreach (MonoBehaviour behaviour in Behaviours())
                 if (behaviour.started && behaviour.isActiveAndEnabled)
                     Send(behaviour, "Update");
             Resume(due);
@@ -119,7 +119,7 @@ namespace UnityEngine
         /// <summary>The live root objects: in the running scene or kept across loads, not prefabs.</summary>
         public static IEnumerable<GameObject> LiveRoots()
         {
-            return all.Where(g => g.transform.parent == null && (g.home == ActiveSceneId || g.home == Persistent)).ToList();
+            return all.Where(g => g.transform.parent == null && LiveHome(g.home)).ToList();
         }
 
         internal static IEnumerable<GameObject> LiveObjects()
@@ -139,8 +139,12 @@ namespace UnityEngine
 
         private static bool IsLive(GameObject go)
         {
-            int home = go.transform.Root.gameObject.home;
-            return !go.destroyed && (home == ActiveSceneId || home == Persistent);
+            return !go.destroyed && LiveHome(go.transform.Root.gameObject.home);
+        }
+
+        private static bool LiveHome(int home)
+        {
+            return home == ActiveSceneId || home == Persistent;
         }
 
         /// <summary>Sends Awake once to each component of the object's active hierarchy, when live.</summary>
