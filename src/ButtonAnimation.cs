@@ -93,13 +93,15 @@ public class ButtonAnimation : MonoBehaviour, IPointerEnterHandler, IPointerExit
                     // whichever state holds now.
                     if (_currentState == State.Held)
                     {
-                        BeginHeldOscillation();
+                        _ongoingTransition = Transition.ToHeld;
+                        _idleHeldTransition.Value = _clickedAnimation.Value;
+                        _idleHeldTransition.NextValue = _heldScale;
                     }
                     else if (_currentState == State.Idle)
                     {
                         _ongoingTransition = Transition.ToIdle;
-                        // An idle return starts from the pulse's last value, again so the scale
-                        // does not jump.
+                        // An idle return starts from the pulse's last value, as the held one
+                        // does, so the scale does not jump.
                         _idleHeldTransition.Value = _clickedAnimation.Value;
                         _idleHeldTransition.NextValue = _idleScale;
                     }

@@ -75,9 +75,10 @@ public class InventionPopup : MonoBehaviour
         LayoutElement lElement = _image.GetComponent <LayoutElement>();
         lElement.preferredWidth = _image.sprite.rect.width;
         float desiredWidth = Mathf.Min ( _title.rectTransform.sizeDelta.x , lElement.preferredWidth );
-        // Keeps the aspect ratio: a 800x600 sprite in a 400-wide title gives width 800, height
+        // Keeps the aspect ratio: a 800x600 sprite in a 400-wide title gives width 400, height
         // 600*(400/800)=300.
         lElement.preferredHeight = _image.sprite.rect.height * ( desiredWidth / lElement.preferredWidth);
+        lElement.preferredWidth = desiredWidth;
     }
     #endregion Internal Methods
 

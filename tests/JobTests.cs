@@ -46,6 +46,12 @@ public class JobTests : GameTest
         File.Delete(path);
         Assert.Equal("François Hennebique", saved.Characters[1].Name);
         Assert.Equal("bfup", saved.Associations[7].InventionId);
+
+        // A read of Instance before the shop's own Awake keeps that shop, which then loads its data.
+        Program.Start();
+        Host.RegisterScene("EarlyRead", () => { Scenes.Game(); Assert.NotNull(CardShop.Instance); });
+        Host.Open(2);
+        Assert.Equal(8, CardShop.Instance.AllCharacters.Count);
     }
 
     [Fact]
@@ -97,10 +103,13 @@ public class JobTests : GameTest
         Assert.Null(Obj("CharacterPopup(Clone)"));
         Assert.Equal("close", Host.Played(Comp<AudioSource>("SoundController")).Single().name);
 
+        // A title narrower than the 80x60 image scales the image down whole.
+        CardShop.Instance._prefabInventionPopup.GetComponentInChildren<UnityEngine.UI.Text>().rectTransform.sizeDelta = new Vector2(40, 20);
         Do("click Back", "click Inventions", "click bfup/Help");
         Assert.Equal("Béton fibré ultra-performant (BFUP) (BFUP)", Text("InventionPopup(Clone)/Title"));
         Assert.Equal("Fibres\nmétalliques", Text("InventionPopup(Clone)/Content/ExtraImage(Clone)/Legend"));
-        Assert.Equal(60, Comp<LayoutElement>("InventionPopup(Clone)/Content/Image").preferredHeight);
+        Assert.Equal(40, Comp<LayoutElement>("InventionPopup(Clone)/Content/Image").preferredWidth);
+        Assert.Equal(30, Comp<LayoutElement>("InventionPopup(Clone)/Content/Image").preferredHeight);
         Assert.Equal(Obj("InventionPopupParent").transform, Obj("InventionPopup(Clone)").transform.parent);
         Do("click InventionPopup(Clone)/Exit");
         Assert.Null(Obj("InventionPopup(Clone)"));

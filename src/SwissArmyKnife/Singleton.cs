@@ -71,14 +71,14 @@ namespace SwissArmyKnife
 		private void Awake()
 		{
 			// Every copy is marked persistent before the duplicate check. Duplicates are then
-			// destroyed right away.
+			// destroyed right away; the instance that a scene search already found is kept.
 			DontDestroyOnLoad (gameObject);
 		
 			if(_instance == null) 
 			{
 				_instance = this as T; 
 			}
-			else
+			else if ( _instance != this as T)
 			{
 				Destroy(gameObject); return;
 			}
