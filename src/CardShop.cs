@@ -165,9 +165,7 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
     }
     public Card GetEmptyCard()
     {
-        Card card = Instantiate<Card>(_prefabEmptyCard);
-
-        return card;
+        return Instantiate<Card>(_prefabEmptyCard);
     }
     public CraftCard GetCraftCard( string id )
     {
@@ -180,10 +178,10 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
             return null;
         }
 
-        CraftCard _card = Instantiate(_prefabCraftCard);
-        _card.Hydrate( craft );
+        CraftCard card = Instantiate(_prefabCraftCard);
+        card.Hydrate( craft );
 
-        return _card;
+        return card;
     }
     internal CraftPopup DisplayCraftPopup ( Craft craft )
     {
@@ -221,10 +219,10 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
             return null;
         }
 
-        Character ch = null;
-        _characters.TryGetValue( characterId , out ch );
+        Character character = null;
+        _characters.TryGetValue( characterId , out character );
 
-        return ch;
+        return character;
     }
 
     public CharacterCard GetCharacterCard( string id )
@@ -239,10 +237,10 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
             return null;
         }
 
-        CharacterCard _card = Instantiate(_prefabCharacterCard);
-        _card.Hydrate( character );
+        CharacterCard card = Instantiate(_prefabCharacterCard);
+        card.Hydrate( character );
 
-        return _card;
+        return card;
     }
     internal CharacterPopup DisplayCharacterPopup ( Character character )
     {
@@ -278,10 +276,10 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
             return null;
         }
 
-        Invention ch = null;
-        _inventions.TryGetValue( inventionId , out ch );
+        Invention invention = null;
+        _inventions.TryGetValue( inventionId , out invention );
 
-        return ch;
+        return invention;
     }
 
     public InventionCard GetInventionCard( string id )
@@ -296,10 +294,10 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
             return null;
         }
 
-        InventionCard _card = Instantiate(_prefabInventionCard);
-        _card.Hydrate( invention );
+        InventionCard card = Instantiate(_prefabInventionCard);
+        card.Hydrate( invention );
 
-        return _card;
+        return card;
     }
     internal InventionPopup DisplayInventionPopup ( Invention invention )
     {
@@ -331,17 +329,17 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
     /// <summary>
     /// Takes any period Id, such as one ending in "_Period".
     /// </summary>
-    internal Period GetPeriod ( string inventionId )
+    internal Period GetPeriod ( string periodId )
     {
-        if(string.IsNullOrEmpty(inventionId ))
+        if(string.IsNullOrEmpty(periodId ))
         {
             return null;
         }
 
-        Period ch = null;
-        _periods.TryGetValue( inventionId , out ch );
+        Period period = null;
+        _periods.TryGetValue( periodId , out period );
 
-        return ch;
+        return period;
     }
 
     public PeriodCard GetPeriodCard( string id )
@@ -349,16 +347,16 @@ public class CardShop : SwissArmyKnife.SingletonPersistent<CardShop>
         return GetPeriodCard( GetPeriod( id ) );
     }
 
-    public PeriodCard GetPeriodCard( Period invention )
+    public PeriodCard GetPeriodCard( Period period )
     {
-        if(invention == null )
+        if(period == null )
         {
             return null;
         }
 
-        PeriodCard _card = Instantiate(_prefabPeriodCard);
-        _card.Hydrate( invention );
+        PeriodCard card = Instantiate(_prefabPeriodCard);
+        card.Hydrate( period );
 
-        return _card;
+        return card;
     }
 }
