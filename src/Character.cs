@@ -27,10 +27,10 @@ public class Character : AssociationPart
         // Sprites are found by Id under the configured folders.
         Thumbnail = Resources.Load<Sprite>( CardShop.Instance.CharacterThumbnailPath + Id );
 
-        List<Sprite> _sprites = new List<Sprite>();
+        List<Sprite> sprites = new List<Sprite>();
         string characterImagePath = CardShop.Instance.CharacterImagePath + Id;
         Sprite sp = Resources.Load<Sprite>( characterImagePath );
-        _sprites.Add( sp );
+        sprites.Add( sp );
 
         // Extra images use suffixes _1 to _9; missing ones are skipped, so gaps are allowed but at
         // most nine extras load.
@@ -39,11 +39,11 @@ public class Character : AssociationPart
             Sprite optionnalSprite = Resources.Load<Sprite>( characterImagePath + "_" + idx.ToString() );
             if ( optionnalSprite != null)
             {
-                _sprites.Add( optionnalSprite );
+                sprites.Add( optionnalSprite );
             }
         }
 
-        Images = _sprites.ToArray();
+        Images = sprites.ToArray();
 
         Job = AddNewlines(Job);
         Nationality = AddNewlines(Nationality);

@@ -28,11 +28,11 @@ public class Craft : AssociationPart
 
         Thumbnail = Resources.Load<Sprite>( CardShop.Instance.CraftThumbnailPath + Id );
 
-        List<Sprite> _sprites = new List<Sprite>();
+        List<Sprite> sprites = new List<Sprite>();
         string craftImagePath = CardShop.Instance.CraftImagePath + Id;
         Sprite sp = Resources.Load<Sprite>( craftImagePath );
         // The base sprite is added even when null, so Images[0] always exists.
-        _sprites.Add( sp );
+        sprites.Add( sp );
 
         // Up to nine extra images with suffixes _1 to _9; missing ones are skipped.
         for ( int idx = 1 ; idx < 10 ; idx++ )
@@ -40,11 +40,11 @@ public class Craft : AssociationPart
             Sprite optionnalSprite = Resources.Load<Sprite>( craftImagePath + "_" + idx.ToString() );
             if ( optionnalSprite != null)
             {
-                _sprites.Add( optionnalSprite );
+                sprites.Add( optionnalSprite );
             }
         }
 
-        Images = _sprites.ToArray();
+        Images = sprites.ToArray();
 
         Location = AddNewlines(Location);
         BuildDate = AddNewlines(BuildDate);

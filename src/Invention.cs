@@ -16,22 +16,22 @@ public class Invention : AssociationPart
     {
         Index = i;
 
-        List<Sprite> _sprites = new List<Sprite>();
+        List<Sprite> sprites = new List<Sprite>();
         string inventionImagePath = CardShop.Instance.InventionImagePath + Id;
         Sprite sp = Resources.Load<Sprite>( inventionImagePath );
         // Kept even when null so Images[0] always exists for the popup.
-        _sprites.Add( sp );
+        sprites.Add( sp );
 
         for ( int idx = 1 ; idx < 10 ; idx++ )
         {
             Sprite optionnalSprite = Resources.Load<Sprite>( inventionImagePath + "_" + idx.ToString() );
             if ( optionnalSprite != null)
             {
-                _sprites.Add( optionnalSprite );
+                sprites.Add( optionnalSprite );
             }
         }
 
-        Images = _sprites.ToArray();
+        Images = sprites.ToArray();
 
         ShortDescription = AddNewlines(ShortDescription);
         CompleteDescription = AddNewlines(CompleteDescription);

@@ -40,7 +40,7 @@ public class InventionPopup : MonoBehaviour
                                              .Replace( "##" , System.Environment.NewLine );
         _image.sprite = invention.Images[0];
 
-        List<Text> _legends = new List<Text> { _legend };
+        List<Text> legends = new List<Text> { _legend };
 
         if ( invention.Images.Length > 1 )
         {
@@ -55,7 +55,7 @@ public class InventionPopup : MonoBehaviour
                 // Prefab captions are cleared so images without a legend show nothing.
                 imageLegend.text = string.Empty;
 
-                _legends.Add( imageLegend );
+                legends.Add( imageLegend );
             }
         }
 
@@ -66,7 +66,7 @@ public class InventionPopup : MonoBehaviour
             for ( int i = 0 ; i < legendsTexts.Length ; i++ )
             {
                 // Legends split on '|'; more legends than images throw.
-                _legends[ i ].text = legendsTexts[ i ].Replace("\\n",System.Environment.NewLine);
+                legends[ i ].text = legendsTexts[ i ].Replace("\\n",System.Environment.NewLine);
             }
         }
 
