@@ -299,23 +299,23 @@ public class TimelineBlock : MonoBehaviour
 		instance.name = name + "_" + entity.Id;
 		// The prefab must contain a HighlightBand. Its colors are set here, before its Start
 		// applies them.
-		HighlightBand instanceLayoutGroup = instance.GetComponentInChildren<HighlightBand>();
+		HighlightBand band = instance.GetComponentInChildren<HighlightBand>();
 		// configurer un band, pour la faire apparaitre à une position
-        instanceLayoutGroup.NormalColor = color;
-        instanceLayoutGroup.HighlightedColor = _highligthedColor;
+        band.NormalColor = color;
+        band.HighlightedColor = _highligthedColor;
         _bands.Add(instance);
 
 		// Without a card the band still shows, but hovering links to nothing.
 		if (card != null)
 		{
 			// Each call adds a fresh pair of hover components to the card.
-			var hightlight = card.gameObject.AddComponent<HighlightBandOnCardHover>();
-            hightlight.Band = instanceLayoutGroup;
+			var bandHighlight = card.gameObject.AddComponent<HighlightBandOnCardHover>();
+            bandHighlight.Band = band;
 
             var cardScaleHighlight = card.gameObject.AddComponent<HighlightCardOnBandHover>();
 			cardScaleHighlight.Animation = _cardHighlight;
 			cardScaleHighlight.ScaleWhenHighlighted = _cardScaleHighlighted;
-			instanceLayoutGroup.CardHighlight = cardScaleHighlight;
+			band.CardHighlight = cardScaleHighlight;
         }
 	}
 }
@@ -352,8 +352,8 @@ public class TimelineManager : Singleton<TimelineManager>
 	// ------------------------------------------------
 	public void SetAssociations(AssociationSettings setting, List<Association> associations)
 	{
-		// Timeline 0 is shown by default and is hidden only in the period theme.
-		_timelineBlocks[0].gameObject.SetActive(true);
+		// The main timeline is shown by default and is hidden only in the period theme.
+		_timelineBlocks[_mainTimelineIndex].gameObject.SetActive(true);
 		// Everything is emptied first, so calling again replaces the previous layout instead of
 		// adding to it.
 		for (int i = 0; i < _decks.Length; i++)
@@ -380,8 +380,7 @@ public class TimelineManager : Singleton<TimelineManager>
 		// The period theme has no main slot. Each selected type takes the next free slot: second,
 		// then third.
 		case CardType.period:
-			_timelineBlocks[0].gameObject.SetActive(false);
-			CardType[] selection = setting.SelectedTypes(setting.Theme);
+			_timelineBlocks[_mainTimelineIndex].gameObject.SetActive(false);
 			AssignDeck(setting.Character, ref characterDeck, ref deckCount);
 			AssignDeck(setting.Craft, ref craftDeck, ref deckCount);
 			AssignDeck(setting.Invention, ref inventionDeck, ref deckCount);
@@ -465,9 +464,9 @@ public class TimelineManager : Singleton<TimelineManager>
 				// Matching is a lowercase substring test on Character.Name, and it scans every
 				// association, not only earlier ones.
 				bool hasAssocWithRichard = false;
-				foreach(var ass in associations)
+				foreach(var other in associations)
                 {
-					if (ass.Character.Name.ToLower().Contains("richard")) hasAssocWithRichard = true;
+					if (other.Character.Name.ToLower().Contains("richard")) hasAssocWithRichard = true;
                 }
 				CardType[] selectedTypes = setting.SelectedTypes(null);
 				// The invention is dropped only when inventions are the sole selected type and no
@@ -509,20 +508,20 @@ public class TimelineManager : Singleton<TimelineManager>
 	/// Counts only selected types. The first gets the second slot and the next the third; a further
 	/// type keeps -1 but still raises the count.
 	/// </summary>
-	void AssignDeck(bool condition, ref int index, ref int i)
+	void AssignDeck(bool condition, ref int index, ref int count)
 	{
 		if (condition)
-			switch (++i)
+			switch (++count)
 			{
 			case 1: index = _secondDeckIndex; break;
 			case 2: index = _thirdDeckIndex; break;
 			}
 	}
 
-	void AssignTimeline(bool condition, ref int index, ref int i)
+	void AssignTimeline(bool condition, ref int index, ref int count)
 	{
 		if (condition)
-			switch (++i)
+			switch (++count)
 			{
 			case 1: index = _secondTimelineIndex; break;
 			case 2: index = _thirdTimelineIndex; break;
