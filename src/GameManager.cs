@@ -60,8 +60,8 @@ public class GameManager : Singleton<GameManager>
 	    // The main theme is copied in because slot and card choice below read it from the setting.
 	    setting.Theme = _mainTheme;
 		_setting = setting;
-        int test;
-        int i = 10;
+        int cardCount;
+        int attempts = 10;
 		do
 		{
 			ResetSlots();
@@ -71,16 +71,16 @@ public class GameManager : Singleton<GameManager>
 			{
 				SelectAssociations(setting);
 			}
-			test = 0;
+			cardCount = 0;
 			for (int index = 0; index < _associations.Count; index++)
 			{
-				DisplayAssociation(_associations[index], setting, index, ref test);
+				DisplayAssociation(_associations[index], setting, index, ref cardCount);
 			}
-            i--;
-		} while (test == 0 && i > 0);
+            attempts--;
+		} while (cardCount == 0 && attempts > 0);
         // Reached after 10 empty attempts; the player is sent straight to the end menu instead of
         // an empty board.
-        if (test == 0)
+        if (cardCount == 0)
         {
             OnLastCard();
         }
@@ -248,15 +248,15 @@ public class GameManager : Singleton<GameManager>
 			// the board.
 			if (_mainTheme == CardType.character && setting.SelectedTypes().Length == 1 && association.Character.Name.ToLower().Contains("ricciotti"))
 			{
-				bool valideRicio = false;
+				bool hasAssocWithRichard = false;
 			    foreach (Association a in _associations)
 			    {
                     if (a.Character.Name.ToLower().Contains("richard"))
 			        {
-			            valideRicio = true;
+			            hasAssocWithRichard = true;
 			        }
 			    }
-                if (valideRicio && CanAddCardFor(association.Invention) && cardPile.AddCard(cardShop.GetInventionCard(association.Invention)))
+                if (hasAssocWithRichard && CanAddCardFor(association.Invention) && cardPile.AddCard(cardShop.GetInventionCard(association.Invention)))
 				{
 					AddCardFor(association.Invention);
 					cardCount++;
@@ -385,8 +385,7 @@ public class GameManager : Singleton<GameManager>
         correct = incorrect = 0;
         for (int i = 0; i < _slots.Count; i++)
         {
-            AssociationSlots slots = _slots[i];
-            slots.TestAssociation(ref correct, ref incorrect);
+            _slots[i].TestAssociation(ref correct, ref incorrect);
         }
         // A round counts as won only with at least one correct card and no wrong ones; an empty
         // board never wins.
