@@ -57,7 +57,6 @@ public abstract class AssociationPart
     {
         // Legends are '|'-separated; empty entries are dropped, so "a||b" gives two. A null
         // Legends throws.
-        string[] legends = Legends.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-        return legends;
+        return Legends.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
     }
 }

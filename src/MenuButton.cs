@@ -26,10 +26,6 @@ public class MenuButton : MonoBehaviour
 
     private ButtonAnimation _animation;
 
-    public MenuButton ()
-    {
-    }
-
     public void Awake()
     {
         _animation = GetComponent<ButtonAnimation>();

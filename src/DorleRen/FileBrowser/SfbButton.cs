@@ -21,13 +21,13 @@ namespace DorleRen.FileBrowser
 		{
 			// The button must sit under an SfbWindow. If that window has no fileBrowser, the
 			// button gets no listeners.
-			SfbInternal i = GetComponentInParent<SfbWindow>().fileBrowser;
-			if (i == null)
+			SfbInternal fileBrowser = GetComponentInParent<SfbWindow>().fileBrowser;
+			if (fileBrowser == null)
 			{
 				return;
 			}
 
-			i.SetButtonListeners(GetComponent<Button>(), action);
+			fileBrowser.SetButtonListeners(GetComponent<Button>(), action);
 		}
 
 		/// <summary>

@@ -12,7 +12,7 @@ namespace DorleRen.FileBrowser
 		private RectTransform rectTransform;
 		private RectTransform canvasRectTransform;
 
-		private Vector2 oldpos = Vector2.zero;
+		private Vector2 lastPointerPosition = Vector2.zero;
 
 		public void Start()
 		{
@@ -30,28 +30,28 @@ namespace DorleRen.FileBrowser
 			// move.
 			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, data.position, data.pressEventCamera, out curPos);
 			Vector2 oldPos;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, this.oldpos, data.pressEventCamera, out oldPos);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, this.lastPointerPosition, data.pressEventCamera, out oldPos);
 
 			var deltaPos = curPos - oldPos;
 
 			Vector2 curMousePos; 
 			RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasRectTransform, data.position, data.pressEventCamera, out curMousePos);
-			// Outside the canvas rect the move is skipped, but oldpos still updates, so coming
-			// back inside does not jump.
+			// Outside the canvas rect the move is skipped, but the last position still updates, so
+			// coming back inside does not jump.
 			if (canvasRectTransform.rect.Contains(curMousePos, true))
 			{
 				rectTransform.anchoredPosition += deltaPos;
 			}
 
 
-			this.oldpos = data.position;
+			this.lastPointerPosition = data.position;
 		}
 
 		public void OnPointerDown(PointerEventData data)
 		{
 			// Seeds the last position, so the first drag frame moves only by the real pointer
 			// change.
-			this.oldpos = data.position;
+			this.lastPointerPosition = data.position;
 		}
 	}
 }
